@@ -308,7 +308,7 @@ public class Enemy : Target {
         }
         else {
             // Not an v. 2.1+ enemy group leader
-            if (dropsToken && Random.Range(0.0f, 1.0f) >= chanceToDropToken) {
+            if (dropsToken && Random.Range(0.0f, 1.0f) < chanceToDropToken) {
 
                 // Assumes that we will show a coin
                 Vector3 pos = this.colliderInChildren.bounds.center;

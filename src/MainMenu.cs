@@ -77,6 +77,27 @@ public class MainMenu : CustomGUIComponent
 		Messenger.Remove(typeof(EnemySpawnedMessage), OnEnemySpawned);
 	}
 
+	void Start()
+	{
+		InitLocalizedText();
+		txtName.text = PlayerPrefsManager.GetPlayerName(PlayerPrefsManager.PlayerIndex);
+
+		// Layer 1 is the main menu, disabled while a popup is open.
+		CustomGUIComponent[] menu = { this, clouds, title, buttonContinue, buttonNewGame, buttonOptions, buttonCredits,
+			buttonQuit, welcomeBackBox, monsterSprite, txtWelcomeBack, txtName, buttonChange };
+		foreach (CustomGUIComponent c in menu)
+			GUIManager.Instance.Add(c, 1);
+
+		// One name button per save slot, stacked below the base one; the profile box draws them.
+		myButtonProfileTxt = profileBox.profileButtons;
+		for (int i = 0; i < myMaxSaveSlots; ++i)
+		{
+			ImageButton button = (ImageButton)Instantiate(buttonProfileTxtBase);
+			button.SetPosition(buttonProfileTxtBase.rect.x, buttonProfileTxtBase.rect.y + i * buttonProfileTxtBase.rect.height);
+			myButtonProfileTxt.Add(button);
+		}
+	}
+
 	void OnEnemySpawned(Message message)
 	{
 		EnemySpawnedMessage msg = (EnemySpawnedMessage)message;
@@ -85,9 +106,6 @@ public class MainMenu : CustomGUIComponent
 		msg.enemy.dropsToken = false;
 		msg.enemy.visible = false;
 
-		// The lookup below this one already checks for null; this direct call throws if the enemy
-		// has no HPBarMouseSensor.
-		msg.enemy.GetComponentInChildren<HPBarMouseSensor>().hpBar = null;
 		HPBarMouseSensor hp = msg.enemy.GetComponentInChildren<HPBarMouseSensor>();
 		if (hp)
 		{

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Published on construction when play begins.
+/// </summary>
+public class GameStartMessage : Message {
+	public GameStartMessage () {
+		Publish();
+	}
+}

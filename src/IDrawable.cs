@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything GUIManager can draw.
+/// </summary>
+public interface IDrawable
+{
+	void Draw();
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Starts the level once the transition screen lets the timer run, and clears it when enough
+/// friends are saved.
+/// </summary>
+public class MainGame : MonoBehaviour 
+{
+	private bool myFinishedObjectiveDisplay;
+
+	#region Singleton
+	private static MainGame instance;
+	
+	private void Awake()
+	{
+		if (instance != null)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		
+		instance = this;
+	}
+
+	public static MainGame Instance
+	{
+		get {
+			if (instance == null)
+				Debug.Log("Attempt to access instance of MonoBehaviour singleton earlier than Start or without it being attached to a GameObject.");
+			return instance;
+		}
+	}
+	
+	public void OnApplicationQuit()
+	{
+		instance = null;
+	}
+	#endregion
+
+	/// <summary>
+	/// The objective is the row of friend icons, shown from the start of the game; the counter
+	/// then slides it down.
+	/// </summary>
+	public bool finishedObjectiveDisplay
+	{
+		get { return myFinishedObjectiveDisplay; }
+	}
+
+	void OnEnable()
+	{
+		Messenger.Listen(typeof(AllFriendsSavedMessage), new Messenger.ReceiveMessageDelegate(OnAllFriendsSaved));
+	}
+
+	void OnDisable()
+	{
+		Messenger.Remove(typeof(AllFriendsSavedMessage), new Messenger.ReceiveMessageDelegate(OnAllFriendsSaved));
+	}
+
+	void OnAllFriendsSaved(Message message)
+	{
+		new GameClearMessage();
+	}
+
+	IEnumerator Start()
+	{
+		// A level loads under the transition screen with the timer paused; play starts when the
+		// player leaves that screen.
+		while (Timer.pause)
+			yield return 0;
+
+		new GameStartMessage();
+		PauseScreen.Instance.isEnabled = true;
+		myFinishedObjectiveDisplay = true;
+	}
+}
