@@ -87,6 +87,7 @@ namespace UnityEngine
 					if (required != null && !required.IsAbstract && GetComponent(required) == null)
 						AddComponent(required);
 			Component c = (Component)System.Activator.CreateInstance(type, true);
+			FillSerialized(c, type);
 			c.myGameObject = this;
 			myComponents.Add(c);
 			if (IsLive)
