@@ -70,7 +70,9 @@ public class MainGame : MonoBehaviour
 			yield return 0;
 
 		new GameStartMessage();
-		PauseScreen.Instance.isEnabled = true;
 		myFinishedObjectiveDisplay = true;
+		// Levels without a pause screen (Instance logs its absence) simply cannot be paused.
+		if (PauseScreen.Instance)
+			PauseScreen.Instance.isEnabled = true;
 	}
 }

@@ -12,7 +12,7 @@ public class Platformer3DController : MonoBehaviour {
 		public float gravity = 20.0f;
 		[HideInInspector]
 		public Vector3 direction;
-		// Set for a hop or a knock back; gravity pulls it down until the character lands.
+		// A hop or a knock back; gravity pulls it down until the character lands.
 		[HideInInspector]
 		public Vector3 inAirVelocity;
 	}
@@ -46,20 +46,20 @@ public class Platformer3DController : MonoBehaviour {
 	}
 	
 	void Update() {
-		Vector3 velocity = Vector3.zero;
+		// Gravity builds up in inAirVelocity every frame; landing clears it.
+		movement.inAirVelocity += Vector3.down * movement.gravity * Timer.deltaTime;
+		
+		Vector3 walk = Vector3.zero;
 		if (myIsMoving) {
-			velocity = movement.direction * movement.speed;
+			walk = movement.direction * movement.speed;
 		}
+		Vector3 air = movement.inAirVelocity;
 		
-		if (movement.inAirVelocity != Vector3.zero) {
-			movement.inAirVelocity += Vector3.down * movement.gravity * Timer.deltaTime;
-			velocity += movement.inAirVelocity;
-		}
-		
-		myCharacterController.Move(velocity * Timer.deltaTime);
-		
-		// Landing counts only on the way down, so the frame of a jump off the ground keeps it.
-		if (movement.inAirVelocity.y < 0 && myCharacterController.isGrounded) {
+		// Across first, then up or down, so that touching the ground never reads as running into
+		// a wall.
+		myCharacterController.Move(new Vector3(walk.x + air.x, walk.y, walk.z + air.z) * Timer.deltaTime);
+		myCharacterController.Move(Vector3.up * air.y * Timer.deltaTime);
+		if (myCharacterController.isGrounded) {
 			movement.inAirVelocity = Vector3.zero;
 		}
 		
