@@ -8,6 +8,7 @@ using System.Collections;
 public class MainGame : MonoBehaviour 
 {
 	private bool myFinishedObjectiveDisplay;
+	private bool myCleared;
 
 	#region Singleton
 	private static MainGame instance;
@@ -57,9 +58,20 @@ public class MainGame : MonoBehaviour
 		Messenger.Remove(typeof(AllFriendsSavedMessage), new Messenger.ReceiveMessageDelegate(OnAllFriendsSaved));
 	}
 
+	// The clear follows in the next Update, once the friend whose save ended the level is out of
+	// the way: published at once, it would reach that friend before it leaves the scene.
 	void OnAllFriendsSaved(Message message)
 	{
-		new GameClearMessage();
+		myCleared = true;
+	}
+
+	void Update()
+	{
+		if (myCleared)
+		{
+			myCleared = false;
+			new GameClearMessage();
+		}
 	}
 
 	IEnumerator Start()
