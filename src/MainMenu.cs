@@ -80,7 +80,6 @@ public class MainMenu : CustomGUIComponent
 	void Start()
 	{
 		InitLocalizedText();
-		txtName.text = PlayerPrefsManager.GetPlayerName(PlayerPrefsManager.PlayerIndex);
 
 		// Layer 1 is the main menu, disabled while a popup is open.
 		CustomGUIComponent[] menu = { this, clouds, title, buttonContinue, buttonNewGame, buttonOptions, buttonCredits,
