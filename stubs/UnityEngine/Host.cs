@@ -33,7 +33,7 @@ namespace UnityEngine
 				op.Tick();
 
 			foreach (MonoBehaviour b in Behaviours())
-				if (!b.myStarted && b.enabled && b.gameObject.IsLive && !b.myDestroyed) {
+				if (!b.myStarted && b.enabled && b.gameObject.IsLive && !b.myDestroyed && !Doomed(b)) {
 					b.myStarted = true;
 					Message(b, "Start");
 				}
@@ -125,6 +125,16 @@ namespace UnityEngine
 						if (c is MonoBehaviour)
 							all.Add((MonoBehaviour)c);
 			return all;
+		}
+
+		// Destroyed already in this frame, as by a singleton's Awake: such a script never starts.
+		static bool Doomed(Component c)
+		{
+			foreach (KeyValuePair<Object, float> pending in myPendingDestroys)
+				if (pending.Value <= Time.time && (pending.Key == c
+					|| pending.Key is GameObject && c.transform.IsChildOf(((GameObject)pending.Key).transform)))
+					return true;
+			return false;
 		}
 
 		static void EndFrame()

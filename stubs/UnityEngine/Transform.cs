@@ -68,6 +68,11 @@ namespace UnityEngine
 			get { return myParent == null ? this : myParent.root; }
 		}
 
+		internal bool IsChildOf(Transform parent)
+		{
+			return this == parent || (myParent != null && myParent.IsChildOf(parent));
+		}
+
 		public int childCount {
 			get { return myChildren.Count; }
 		}

@@ -323,12 +323,14 @@ public class ScreenTests : SceneTest
 	}
 
 	[Fact]
-	public void ClearOnTheLastStageBeforeTheEndingShowsNoScore()
+	public void ClearOnTheLastStageShowsNoScoreAndNextLeadsToTheEnding()
 	{
 		Player(3, 4);
-		Scoring(4, 0);
+		ScoringPage page = Scoring(4, 0);
 		new GameClearMessage();
 		Step(400);
 		Assert.False(Shows("menu_scoring_bg_win"));
+		new ButtonClickedMessage(page.buttonNext);
+		Assert.Equal("Ending1", Application.loadedLevelName);
 	}
 }
