@@ -1,61 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// A question with Yes and No buttons. Show slides it from above the screen to the centre; Hide
-/// slides it off below.
+/// A question with Yes and No buttons.
 /// </summary>
-[RequireComponent(typeof(GUIStuffMover))]
-public class ChoicePopup : CustomGUIComponent
+public class ChoicePopup : Popup
 {
-	public Texture2D backgroundImage;
-	public Rect textRect;
-	public GUIStyle textStyle;
 	public ImageButton buttonYes;
 	public ImageButton buttonNo;
 
-	private string myText = "";
-	private GUIStuffMover myMover;
-
-	void Awake()
+	protected override void DrawButtons()
 	{
-		myMover = (GUIStuffMover)GetComponent(typeof(GUIStuffMover));
-	}
-
-	public bool IsAnimating()
-	{
-		return myMover.isAnimating;
-	}
-
-	public float AnimateDuration()
-	{
-		return myMover.duration;
-	}
-
-	public void SetText(string text)
-	{
-		myText = text;
-	}
-
-	public void Show()
-	{
-		Rect centre = GUIManager.GetCenterRectForDimension(rect.width, rect.height);
-		SetPosition(centre.x, -rect.height);
-		myMover.Move(new Vector2(centre.x, centre.y));
-	}
-
-	public void Hide()
-	{
-		myMover.Move(new Vector2(rect.x, GUIX.DefaultScreenHeight));
-	}
-
-	public override void Draw()
-	{
-		GUI.DrawTexture(rect, backgroundImage);
-		// The text and buttons' rects are relative to the popup.
-		GUI.BeginGroup(rect);
-		GUI.Label(textRect, myText, textStyle);
 		buttonYes.Draw();
 		buttonNo.Draw();
-		GUI.EndGroup();
 	}
 }

@@ -1,59 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// A message with an OK button. Show slides it from above the screen to the centre; Hide slides
-/// it off below.
+/// A message with an OK button.
 /// </summary>
-[RequireComponent(typeof(GUIStuffMover))]
-public class ErrorPopup : CustomGUIComponent
+public class ErrorPopup : Popup
 {
-	public Texture2D backgroundImage;
-	public Rect textRect;
-	public GUIStyle textStyle;
 	public ImageButton buttonOk;
 
-	private string myText = "";
-	private GUIStuffMover myMover;
-
-	void Awake()
+	protected override void DrawButtons()
 	{
-		myMover = (GUIStuffMover)GetComponent(typeof(GUIStuffMover));
-	}
-
-	public bool IsAnimating()
-	{
-		return myMover.isAnimating;
-	}
-
-	public float AnimateDuration()
-	{
-		return myMover.duration;
-	}
-
-	public void SetText(string text)
-	{
-		myText = text;
-	}
-
-	public void Show()
-	{
-		Rect centre = GUIManager.GetCenterRectForDimension(rect.width, rect.height);
-		SetPosition(centre.x, -rect.height);
-		myMover.Move(new Vector2(centre.x, centre.y));
-	}
-
-	public void Hide()
-	{
-		myMover.Move(new Vector2(rect.x, GUIX.DefaultScreenHeight));
-	}
-
-	public override void Draw()
-	{
-		GUI.DrawTexture(rect, backgroundImage);
-		// The text and button rects are relative to the popup.
-		GUI.BeginGroup(rect);
-		GUI.Label(textRect, myText, textStyle);
 		buttonOk.Draw();
-		GUI.EndGroup();
 	}
 }

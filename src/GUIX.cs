@@ -24,7 +24,7 @@ public static class GUIX
 	{
 		ScreenRatio = (float)Screen.width / (float)Screen.height;
 		ScaleFactor = Screen.height / DefaultScreenHeight;
-		ScreenStartX = -(DefaultScreenWidth - (DefaultScreenHeight * ScreenRatio)) * 0.5f;
+		ScreenStartX = -(DefaultScreenWidth - (DefaultScreenHeight * ((float)Screen.currentResolution.width / (float)Screen.currentResolution.height))) * 0.5f;
 		fullScreenRect = new Rect(-ScreenStartX, 0f, DefaultScreenHeight * ScreenRatio, DefaultScreenHeight);
 	}
 }
