@@ -142,11 +142,6 @@ namespace UnityEngine
 			Host.Log.Add(message == null ? "Null" : message.ToString());
 		}
 
-		public static void LogWarning(object message)
-		{
-			Log(message);
-		}
-
 		public static void LogError(object message)
 		{
 			Log(message);

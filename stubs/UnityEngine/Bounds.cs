@@ -30,13 +30,6 @@ namespace UnityEngine
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
 
-		public bool Intersects(Bounds other)
-		{
-			Vector3 lo = min, hi = max, otherLo = other.min, otherHi = other.max;
-			return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y
-				&& lo.z <= otherHi.z && hi.z >= otherLo.z;
-		}
-
 		public bool IntersectRay(Ray ray)
 		{
 			float distance;
@@ -74,11 +67,5 @@ namespace UnityEngine
 			return near <= far;
 		}
 
-		public void Encapsulate(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			SetMinMax(new Vector3(Mathf.Min(lo.x, point.x), Mathf.Min(lo.y, point.y), Mathf.Min(lo.z, point.z)),
-				new Vector3(Mathf.Max(hi.x, point.x), Mathf.Max(hi.y, point.y), Mathf.Max(hi.z, point.z)));
-		}
 	}
 }

@@ -69,11 +69,6 @@ namespace UnityEngine
 				SetActiveFlags(child.myGameObject, state);
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		#region Components
 		public T AddComponent<T>() where T : Component
 		{

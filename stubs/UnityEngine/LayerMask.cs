@@ -32,26 +32,6 @@ namespace UnityEngine
 			return layerName != null && layers.TryGetValue(layerName, out layer) ? layer : -1;
 		}
 
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> entry in layers)
-				if (entry.Value == layer)
-					return entry.Key;
-			return "";
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string name in layerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer >= 0)
-					mask |= 1 << layer;
-			}
-			return mask;
-		}
-
 		internal static void Reset()
 		{
 			layers.Clear();

@@ -84,11 +84,6 @@ namespace UnityEngine
 
 		public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }
 
-		public static float InverseLerp(float from, float to, float value)
-		{
-			return from != to ? Clamp01((value - from) / (to - from)) : 0f;
-		}
-
 		public static float Sin(float f) { return System.MathF.Sin(f); }
 		public static float Cos(float f) { return System.MathF.Cos(f); }
 		public static float Tan(float f) { return System.MathF.Tan(f); }
@@ -101,17 +96,10 @@ namespace UnityEngine
 		public static float Exp(float power) { return System.MathF.Exp(power); }
 		public static float Log(float f) { return System.MathF.Log(f); }
 		public static float Floor(float f) { return System.MathF.Floor(f); }
-		public static float Ceil(float f) { return System.MathF.Ceiling(f); }
 		public static float Round(float f) { return System.MathF.Round(f); }
 		public static int FloorToInt(float f) { return (int)System.MathF.Floor(f); }
-		public static int CeilToInt(float f) { return (int)System.MathF.Ceiling(f); }
 		public static int RoundToInt(float f) { return (int)System.MathF.Round(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-		}
 
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
@@ -128,19 +116,5 @@ namespace UnityEngine
 			return length - Abs(t - length);
 		}
 
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
-
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-				delta -= 360f;
-			return delta;
-		}
 	}
 }

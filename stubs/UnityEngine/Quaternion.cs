@@ -139,24 +139,6 @@ namespace UnityEngine
 				from.z + (to.z - from.z) * t, from.w + (to.w - from.w) * t));
 		}
 
-		public static Quaternion Slerp(Quaternion from, Quaternion to, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float cos = Dot(from, to);
-			if (cos < 0f)
-			{
-				to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
-				cos = -cos;
-			}
-			if (cos > 0.9995f)
-				return Lerp(from, to, t);
-			float theta = Mathf.Acos(cos);
-			float sin = Mathf.Sin(theta);
-			float a = Mathf.Sin((1f - t) * theta) / sin;
-			float b = Mathf.Sin(t * theta) / sin;
-			return new Quaternion(from.x * a + to.x * b, from.y * a + to.y * b, from.z * a + to.z * b, from.w * a + to.w * b);
-		}
-
 		public static Quaternion operator *(Quaternion l, Quaternion r)
 		{
 			return new Quaternion(

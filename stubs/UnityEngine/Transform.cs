@@ -32,11 +32,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles {
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -71,15 +66,6 @@ namespace UnityEngine
 		internal bool IsChildOf(Transform parent)
 		{
 			return this == parent || (myParent != null && myParent.IsChildOf(parent));
-		}
-
-		public int childCount {
-			get { return myChildren.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return myChildren[index];
 		}
 
 		public IEnumerator GetEnumerator()
@@ -117,19 +103,9 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		public void Translate(Vector3 translation)
 		{
 			position += TransformDirection(translation);
-		}
-
-		public void Rotate(Vector3 eulerAngles)
-		{
-			localRotation = localRotation * Quaternion.Euler(eulerAngles);
 		}
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -137,11 +113,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			rotation = Quaternion.LookRotation(worldPosition - position);
 		}
 
 		static float Divide(float a, float b)
