@@ -8,11 +8,9 @@ namespace UnityEngine
 		// The first enabled camera on a live object tagged MainCamera.
 		public static Camera main {
 			get {
-				foreach (GameObject go in Host.Objects)
-					if (go.IsLive && go.tag == "MainCamera")
-						foreach (Component c in go.GetComponents(typeof(Camera)))
-							if (((Camera)c).enabled)
-								return (Camera)c;
+				foreach (Camera c in FindObjectsOfType(typeof(Camera)))
+					if (c.enabled && c.tag == "MainCamera")
+						return c;
 				return null;
 			}
 		}

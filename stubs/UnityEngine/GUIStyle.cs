@@ -15,23 +15,6 @@ namespace UnityEngine
 		public RectOffset padding = new RectOffset();
 		public RectOffset border = new RectOffset();
 
-		public GUIStyle()
-		{
-		}
-
-		public GUIStyle(GUIStyle other)
-		{
-			normal = new GUIStyleState(other.normal);
-			hover = new GUIStyleState(other.hover);
-			active = new GUIStyleState(other.active);
-			onNormal = new GUIStyleState(other.onNormal);
-			font = other.font;
-			fontSize = other.fontSize;
-			wordWrap = other.wordWrap;
-			padding = new RectOffset(other.padding);
-			border = new RectOffset(other.border);
-		}
-
 		// A style named from the skin; the stand-in's default styles are all plain.
 		public static implicit operator GUIStyle(string str)
 		{
@@ -99,16 +82,6 @@ namespace UnityEngine
 	{
 		public Texture2D background;
 		public Color textColor = Color.black;
-
-		public GUIStyleState()
-		{
-		}
-
-		internal GUIStyleState(GUIStyleState other)
-		{
-			background = other.background;
-			textColor = other.textColor;
-		}
 	}
 
 	[System.Serializable]
@@ -129,10 +102,6 @@ namespace UnityEngine
 			this.right = right;
 			this.top = top;
 			this.bottom = bottom;
-		}
-
-		internal RectOffset(RectOffset other) : this(other.left, other.right, other.top, other.bottom)
-		{
 		}
 
 		public int horizontal { get { return left + right; } }

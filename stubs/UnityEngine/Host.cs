@@ -118,13 +118,7 @@ namespace UnityEngine
 
 		static List<MonoBehaviour> Behaviours()
 		{
-			List<MonoBehaviour> all = new List<MonoBehaviour>();
-			foreach (GameObject go in Objects.ToArray())
-				if (go.IsLive)
-					foreach (Component c in go.myComponents)
-						if (c is MonoBehaviour)
-							all.Add((MonoBehaviour)c);
-			return all;
+			return new List<Object>(Object.FindObjectsOfType(typeof(MonoBehaviour))).ConvertAll(o => (MonoBehaviour)o);
 		}
 
 		// Destroyed already in this frame, as by a singleton's Awake: such a script never starts.
@@ -209,7 +203,18 @@ namespace UnityEngine
 				if (b != null && b.myAwoken && b.enabled)
 					Message(b, "OnDisable");
 			}
-			myCoroutines.RemoveAll(co => co.myOwner.gameObject == go);
+			myCoroutines.RemoveAll(co => (object)co.myOwner.gameObject == go);
+		}
+
+		// The last messages to a script that woke: OnDisable where it was live and enabled, then OnDestroy.
+		static void Retire(Component c, bool live)
+		{
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b == null || !b.myAwoken)
+				return;
+			if (live && b.enabled)
+				Message(b, "OnDisable");
+			Message(b, "OnDestroy");
 		}
 
 		// Destroys an object now: OnDisable then OnDestroy, children with their parent.
@@ -220,26 +225,15 @@ namespace UnityEngine
 				Component c = (Component)obj;
 				if (c is Transform)
 					return;
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null && b.myAwoken) {
-					if (b.enabled && b.gameObject.IsLive)
-						Message(b, "OnDisable");
-					Message(b, "OnDestroy");
-				}
+				Retire(c, c.gameObject.IsLive);
 				c.myDestroyed = true;
 				c.gameObject.myComponents.Remove(c);
-				myCoroutines.RemoveAll(co => co.myOwner == b);
+				myCoroutines.RemoveAll(co => (object)co.myOwner == c);
 				return;
 			}
 			bool live = go.IsLive;
-			foreach (Component c in go.myComponents.ToArray()) {
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null && b.myAwoken) {
-					if (live && b.enabled)
-						Message(b, "OnDisable");
-					Message(b, "OnDestroy");
-				}
-			}
+			foreach (Component c in go.myComponents.ToArray())
+				Retire(c, live);
 			foreach (Transform child in go.transform.myChildren.ToArray())
 				Remove(child.gameObject);
 			go.myDestroyed = true;
@@ -248,7 +242,7 @@ namespace UnityEngine
 			if (go.transform.myParent != null)
 				go.transform.myParent.myChildren.Remove(go.transform);
 			Objects.Remove(go);
-			myCoroutines.RemoveAll(co => co.myOwner.myGameObject == go);
+			myCoroutines.RemoveAll(co => (object)co.myOwner.myGameObject == go);
 		}
 		#endregion
 

@@ -160,42 +160,43 @@ namespace UnityEngine
 
 		static readonly object Skip = new object();
 
+		// The fields Unity's serializer keeps: public or [SerializeField], not readonly or [NonSerialized].
+		static IEnumerable<FieldInfo> SerializedFields(System.Type type)
+		{
+			for (; type != null && type != typeof(Object); type = type.BaseType)
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0
+						&& (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+						yield return f;
+		}
+
 		internal static void CopyFields(object from, object to, System.Type type, Dictionary<Object, Object> map)
 		{
-			for (; type != null && type != typeof(Object); type = type.BaseType) {
-				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0)
-						continue;
-					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
-						continue;
-					object value = CopyValue(f.GetValue(from), map);
-					if (value != Skip)
-						f.SetValue(to, value);
-				}
+			foreach (FieldInfo f in SerializedFields(type)) {
+				object value = CopyValue(f.GetValue(from), map);
+				if (value != Skip)
+					f.SetValue(to, value);
 			}
 		}
 
 		// As after Unity's serializer: no serialized string, array, list or plain class is null.
 		internal static void FillSerialized(object target, System.Type type)
 		{
-			for (; type != null && type != typeof(Object); type = type.BaseType) {
-				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.GetValue(target) != null || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0
-						|| (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))
-						continue;
-					System.Type t = f.FieldType;
-					if (t == typeof(string))
-						f.SetValue(target, "");
-					else if (t.IsArray)
-						f.SetValue(target, System.Array.CreateInstance(t.GetElementType(), 0));
-					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-						f.SetValue(target, System.Activator.CreateInstance(t));
-					else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(System.SerializableAttribute), false)
-						&& t.Assembly != typeof(object).Assembly) {
-						object value = System.Activator.CreateInstance(t, true);
-						FillSerialized(value, t);
-						f.SetValue(target, value);
-					}
+			foreach (FieldInfo f in SerializedFields(type)) {
+				if (f.GetValue(target) != null)
+					continue;
+				System.Type t = f.FieldType;
+				if (t == typeof(string))
+					f.SetValue(target, "");
+				else if (t.IsArray)
+					f.SetValue(target, System.Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+					f.SetValue(target, System.Activator.CreateInstance(t));
+				else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(System.SerializableAttribute), false)
+					&& t.Assembly != typeof(object).Assembly) {
+					object value = System.Activator.CreateInstance(t, true);
+					FillSerialized(value, t);
+					f.SetValue(target, value);
 				}
 			}
 		}

@@ -257,11 +257,9 @@ namespace UnityEngine
 		internal static List<Collider> LiveColliders()
 		{
 			List<Collider> all = new List<Collider>();
-			foreach (GameObject go in Host.Objects)
-				if (go.IsLive)
-					foreach (Component c in go.GetComponents(typeof(Collider)))
-						if (((Collider)c).enabled && !c.myDestroyed)
-							all.Add((Collider)c);
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+				if (c.enabled)
+					all.Add(c);
 			return all;
 		}
 
@@ -283,10 +281,8 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.deltaTime;
-			foreach (GameObject go in Host.Objects.ToArray())
-				if (go.IsLive)
-					foreach (Component c in go.GetComponents(typeof(Rigidbody)))
-						((Rigidbody)c).Step(dt);
+			foreach (Rigidbody body in Object.FindObjectsOfType(typeof(Rigidbody)))
+				body.Step(dt);
 
 			List<Collider> colliders = LiveColliders();
 			HashSet<Pair> now = new HashSet<Pair>();
