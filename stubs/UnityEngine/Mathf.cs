@@ -86,35 +86,17 @@ namespace UnityEngine
 
 		public static float Sin(float f) { return System.MathF.Sin(f); }
 		public static float Cos(float f) { return System.MathF.Cos(f); }
-		public static float Tan(float f) { return System.MathF.Tan(f); }
 		public static float Asin(float f) { return System.MathF.Asin(f); }
 		public static float Acos(float f) { return System.MathF.Acos(f); }
-		public static float Atan(float f) { return System.MathF.Atan(f); }
 		public static float Atan2(float y, float x) { return System.MathF.Atan2(y, x); }
 		public static float Sqrt(float f) { return System.MathF.Sqrt(f); }
 		public static float Pow(float f, float p) { return System.MathF.Pow(f, p); }
-		public static float Exp(float power) { return System.MathF.Exp(power); }
-		public static float Log(float f) { return System.MathF.Log(f); }
 		public static float Floor(float f) { return System.MathF.Floor(f); }
-		public static float Round(float f) { return System.MathF.Round(f); }
 		public static int FloorToInt(float f) { return (int)System.MathF.Floor(f); }
 		public static int RoundToInt(float f) { return (int)System.MathF.Round(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Abs(target - current) <= maxDelta)
-				return target;
-			return current + Sign(target - current) * maxDelta;
-		}
-
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
-
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Abs(t - length);
-		}
 
 	}
 }

@@ -26,42 +26,6 @@ namespace UnityEngine
 
 		public static int Range(int min, int max) { return max <= min ? min : myGenerator.Next(min, max); }
 
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do
-					v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				while (v.sqrMagnitude > 1f);
-				return v;
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				Vector2 v;
-				do
-					v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-				while (v.sqrMagnitude > 1f);
-				return v;
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do
-					v = insideUnitSphere;
-				while (v.sqrMagnitude < 1E-06f);
-				return v.normalized;
-			}
-		}
-
 		internal static void Reset()
 		{
 			seed = DefaultSeed;
