@@ -9,11 +9,6 @@ public class GuiWidgetTests : SceneTest
 		return Host.Drawn.Find(d => d.texture == texture).rect;
 	}
 
-	static bool Shows(string texture)
-	{
-		return Host.Drawn.Exists(d => d.texture == texture);
-	}
-
 	[Fact]
 	public void TextLabelSizesToItsTextAndDraws() {
 		TextLabel label = Make<TextLabel>("Label", l => { l._text = "Score"; l.SetPosition(100, 0); });

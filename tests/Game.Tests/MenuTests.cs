@@ -16,17 +16,6 @@ public class MenuTests : SceneTest
 		PlayerPrefs.SetInt("Player" + slot + "_Env", env);
 	}
 
-	static ImageButton B(string text, float x, float y)
-	{
-		return Make<ImageButton>(text, b => { b.text = text; b.rect = new Rect(x, y, 200, 50); b.textRect = new Rect(0, 0, 200, 50); });
-	}
-
-	// Clicks a button drawn in a group at x, y: the profile box rests at 600, 100, the popups at 660, 400.
-	static void Press(ImageButton b, float x = 0, float y = 0)
-	{
-		Click(x + b.rect.x + 9, y + b.rect.y + 9);
-	}
-
 	void Menu()
 	{
 		Gui();

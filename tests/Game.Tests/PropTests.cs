@@ -5,12 +5,6 @@ using Xunit;
 
 public class PropTests : SceneTest
 {
-	static T At<T>(T c, float x, float y) where T : Component
-	{
-		c.transform.position = new Vector3(x, y, 0);
-		return c;
-	}
-
 	static void Cam()
 	{
 		Make<Camera>("Camera", c => c.tag = "MainCamera").transform.position = new Vector3(0, 0, -10);

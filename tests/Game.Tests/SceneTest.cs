@@ -78,6 +78,24 @@ public abstract class SceneTest : IDisposable
 		return component;
 	}
 
+	protected static T At<T>(T component, float x, float y, float z = 0) where T : Component
+	{
+		component.transform.position = new Vector3(x, y, z);
+		return component;
+	}
+
+	// An image button with its text over the whole button.
+	protected static ImageButton B(string text, float x, float y)
+	{
+		return Make<ImageButton>(text, b => { b.text = text; b.rect = new Rect(x, y, 200, 50); b.textRect = new Rect(0, 0, 200, 50); });
+	}
+
+	// Clicks a button drawn in a group at x, y: the profile box rests at 600, 100, the popups at 660, 400.
+	protected static void Press(ImageButton b, float x = 0, float y = 0)
+	{
+		Click(x + b.rect.x + 9, y + b.rect.y + 9);
+	}
+
 	protected static GUIManager Gui()
 	{
 		return Make<GUIManager>("GUI");
@@ -93,6 +111,11 @@ public abstract class SceneTest : IDisposable
 	protected static List<Drawing> Drawn(string text)
 	{
 		return Host.Drawn.FindAll(d => d.text == text);
+	}
+
+	protected static bool Shows(string texture)
+	{
+		return Host.Drawn.Exists(d => d.texture == texture);
 	}
 
 	protected static int Played(string clip)

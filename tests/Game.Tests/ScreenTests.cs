@@ -29,25 +29,10 @@ public class ScreenTests : SceneTest
 		Make<ScreenFader>("Camera", f => { f.tag = "MainCamera"; f.gameObject.AddComponent<Camera>(); f.black1x1 = Image("fade"); });
 	}
 
-	static ImageButton B(string text, float x, float y)
-	{
-		return Make<ImageButton>(text, b => { b.text = text; b.rect = new Rect(x, y, 200, 50); b.textRect = new Rect(0, 0, 200, 50); });
-	}
-
-	static void Press(ImageButton b)
-	{
-		Click(b.rect.x + 9, b.rect.y + 9);
-	}
-
 	static void Sheet(GUIAnimatedSprite s)
 	{
 		s.packedSpritesSheet = Image(s.name);
 		s.rect = new Rect(0, 0, 100, 50);
-	}
-
-	static bool Shows(string texture)
-	{
-		return Host.Drawn.Exists(d => d.texture == texture);
 	}
 
 	static void Escape()

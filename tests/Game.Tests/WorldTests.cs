@@ -11,12 +11,6 @@ public class WorldTests : SceneTest
 		void OnChildTriggerExit(Collider c) { left.Add(c); }
 	}
 
-	static T At<T>(T c, float x, float y, float z = 0) where T : Component
-	{
-		c.transform.position = new Vector3(x, y, z);
-		return c;
-	}
-
 	static Collider Box(string tag, Vector3 at, Vector3 size)
 	{
 		Collider c = Make<Collider>(tag, b => { b.size = size; b.tag = tag; });
