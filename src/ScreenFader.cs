@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Put on the main camera: FadeOut darkens the whole screen to black over duration seconds and
-/// keeps it black.
+/// Put on the main camera: FadeOut darkens the whole screen to black over duration seconds, keeps
+/// it black until 1.5 seconds from the call, while its caller changes what is behind it, then
+/// lifts it again over duration seconds.
 /// </summary>
 public class ScreenFader : MonoBehaviour
 {
@@ -17,6 +18,9 @@ public class ScreenFader : MonoBehaviour
 		for (myAlpha = 0f; myAlpha < 1f; myAlpha += Time.deltaTime / duration)
 			yield return 0;
 		myAlpha = 1f;
+		yield return new WaitForSeconds(1.5f - duration);
+		for (; myAlpha > 0f; myAlpha -= Time.deltaTime / duration)
+			yield return 0;
 	}
 
 	void OnGUI()

@@ -133,12 +133,7 @@ namespace UnityEngine
 
 		static void EndFrame()
 		{
-			foreach (KeyValuePair<Object, float> pending in myPendingDestroys.ToArray())
-				if (pending.Value <= Time.time) {
-					myPendingDestroys.Remove(pending);
-					if (pending.Key)
-						Remove(pending.Key);
-				}
+			RemoveDue();
 			while (myPendingLoads.Count > 0) {
 				string level = myPendingLoads[0];
 				myPendingLoads.RemoveAt(0);
@@ -152,6 +147,18 @@ namespace UnityEngine
 				if (Scenes.ContainsKey(level))
 					Scenes[level]();
 			}
+			// What a scene build destroyed, as a singleton's second copy, is gone before the next frame.
+			RemoveDue();
+		}
+
+		static void RemoveDue()
+		{
+			foreach (KeyValuePair<Object, float> pending in myPendingDestroys.ToArray())
+				if (pending.Value <= Time.time) {
+					myPendingDestroys.Remove(pending);
+					if (pending.Key)
+						Remove(pending.Key);
+				}
 		}
 
 		#region Life cycle

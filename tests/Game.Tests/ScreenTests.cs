@@ -73,8 +73,7 @@ public class ScreenTests : SceneTest
 		Assert.True(StepUntil(() => cutscene.buttonSkip.text == "Continue", 1500));
 		Assert.Equal(T(story), shown.text);
 		Press(cutscene.buttonSkip);
-		Step(40);
-		Assert.True(Shows("fade"));
+		Assert.True(StepUntil(() => Host.Drawn.Exists(d => d.texture == "fade" && d.color.a == 1f), 60));
 		Assert.NotEqual(next, Application.loadedLevelName);
 		Assert.True(StepUntil(() => Application.loadedLevelName == next, 40));
 	}
@@ -87,7 +86,9 @@ public class ScreenTests : SceneTest
 		English();
 		Cam();
 		Make<CustomCursor>("Cursor");
-		Host.Scenes["Level2-3"] = Cam;
+		// The level holds its own GUI, camera and game, as a level's scene does.
+		Host.Scenes["Level2-3"] = () => { Gui(); Cam(); Make<MainGame>("Game"); };
+		List<GameStartMessage> started = Heard<GameStartMessage>();
 		LevelTransition transition = Make<LevelTransition>("Transition", t => {
 			t.loadingBox = Make<GUIAnimatedSprite>("Box", Sheet);
 			t.loadingBar = Make<GUIAnimatedSprite>("Bar", Sheet);
@@ -102,8 +103,10 @@ public class ScreenTests : SceneTest
 		Assert.Equal(T("LOADING_TRIVIA_2"), transition.levelHint.text);
 		Assert.Equal("Loading...", transition.loadingBarText.text);
 		Assert.True(StepUntil(() => Application.loadedLevelName == "Level2-3", 100));
+		int logged = Host.Log.Count;
 		Assert.True(Timer.pause);
 		Assert.True(StepUntil(() => transition.loadingBarText.text == "Click to continue", 200));
+		Assert.Equal(logged, Host.Log.Count);
 		Assert.Equal(100, transition.loadingBar.rect.width);
 		Assert.Single(Drawn("Click to continue"));
 		Click(0, 0);
@@ -112,6 +115,11 @@ public class ScreenTests : SceneTest
 		Assert.True(StepUntil(() => !transition, 40));
 		Assert.Empty(Drawn("Click to continue"));
 		Assert.False(Timer.pause);
+		Step();
+		Assert.Single(started);
+		// The black lifts within 3 s of the click.
+		Step(60);
+		Assert.False(Shows("fade"));
 	}
 
 	static PauseScreen Pause()
