@@ -66,11 +66,6 @@ public static class PlayerPrefsManager
 		get { return PlayerPrefs.GetInt(Key(myPlayerIndex, "Level"), 1); }
 	}
 
-	public static bool IsLastStage
-	{
-		get { return CurrentEnv == 3 && CurrentLevel == 4; }
-	}
-
 	public static bool PlayerExists(int slot)
 	{
 		return PlayerPrefs.HasKey(Key(slot, "Name"));

@@ -88,6 +88,7 @@ public class ScoringPage : CustomGUIComponent {
             }
             else
             {
+                PlayerPrefsManager.justFinishedLastLevel = true;
                 Application.LoadLevel("Ending1");
             }
 		} else if(msg.source == buttonReturn) {
@@ -99,12 +100,6 @@ public class ScoringPage : CustomGUIComponent {
     
 	
 	void OnGameClear(Message message) {
-        // On the last stage before the ending is seen, a clear never shows this page.
-        if (PlayerPrefsManager.IsLastStage 
-            && !PlayerPrefsManager.HasSeenEnding())
-        {
-            return;
-        }
 		// Guards against a clear and a game over both arriving; only the first one decides the
 		// outcome.
 		if(myHasGameEnded == false) {

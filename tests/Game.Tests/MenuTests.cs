@@ -165,7 +165,7 @@ public class MenuTests : SceneTest
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
-	CreditsScreen Credits()
+	internal static CreditsScreen Credits()
 	{
 		Gui();
 		Make<LocalizationLoader>("Loc", l => { l.asset = English(); l.splitLines = 0; });
@@ -183,6 +183,7 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void CreditsScrollTheLocalizedGroupsAndGoBack()
 	{
+		// Reached from the main menu in a new run.
 		PlayerPrefsManager.justFinishedLastLevel = false;
 		CreditsScreen credits = Credits();
 		Assert.Contains("#FF7777FF#xProgramming#n\n\n#!#nSam Porter\n#!#nCasey Wren\n", credits.creditsText.text);
@@ -196,11 +197,6 @@ public class MenuTests : SceneTest
 		Press(credits.backButton);
 		Step();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-
-		PlayerPrefsManager.justFinishedLastLevel = true;
-		Press(Credits().backButton);
-		Step();
-		Assert.Equal("Teaser", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -216,17 +212,14 @@ public class MenuTests : SceneTest
 		PlayerPrefsManager.LoadFromPlayerPrefs(2);
 		Assert.Equal("Tutorial", PlayerPrefsManager.GetCurrLevelName());
 		Assert.Equal("LevelSelection1", PlayerPrefsManager.GetCurrLvlSelectionName());
-		Assert.False(PlayerPrefsManager.IsLastStage);
 		PlayerPrefsManager.LoadFromPlayerPrefs(5);
 		Assert.Equal(5, PlayerPrefs.GetInt("CurrentPlayer"));
 		Assert.Equal("Level3-4", PlayerPrefsManager.GetCurrLevelName());
 		Assert.Equal("LevelSelection3", PlayerPrefsManager.GetCurrLvlSelectionName());
-		Assert.True(PlayerPrefsManager.IsLastStage);
 		Assert.Equal(30f, PlayerPrefsManager.GetTotalCompletion(2));
 		PlayerPrefsManager.DeleteFromPlayerPrefs(5);
 		Assert.False(PlayerPrefsManager.PlayerExists(5));
 		Assert.Equal(0f, PlayerPrefsManager.GetLevelCompletion(2, 3));
-		Assert.False(PlayerPrefsManager.IsLastStage);
 		Assert.Equal(1, PlayerPrefsManager.PlayerCount);
 		Assert.Equal("Bob", PlayerPrefsManager.GetPlayerName(2));
 	}

@@ -315,15 +315,27 @@ public class ScreenTests : SceneTest
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void ClearOnTheLastStageShowsNoScoreAndNextLeadsToTheEnding()
+	[Theory]
+	[InlineData(false, "Continue", "Ending1")]
+	[InlineData(true, "Next", "LevelSelection3")]
+	public void TheLastStageLeadsToTheEndingUntilItIsSeen(bool seen, string next, string scene)
 	{
 		Player(3, 4);
+		if (seen)
+			PlayerPrefs.SetInt("Player1_SeenEnding", 1);
 		ScoringPage page = Scoring(4, 0);
 		new GameClearMessage();
-		Step(400);
-		Assert.False(Shows("menu_scoring_bg_win"));
-		new ButtonClickedMessage(page.buttonNext);
-		Assert.Equal("Ending1", Application.loadedLevelName);
+		Assert.True(StepUntil(() => Drawn(next).Count > 0, 400));
+		Assert.True(Shows("menu_scoring_grade_a"));
+		Assert.Equal(seen, Drawn("Replay").Count > 0);
+		Press(page.buttonNext);
+		Assert.Equal(scene, Application.loadedLevelName);
+		if (!seen) {
+			// The credits after the ending lead on to the Teaser.
+			Step();
+			Press(MenuTests.Credits().backButton);
+			Step();
+			Assert.Equal("Teaser", Application.loadedLevelName);
+		}
 	}
 }
