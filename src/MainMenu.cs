@@ -80,12 +80,17 @@ public class MainMenu : CustomGUIComponent
 	void Start()
 	{
 		InitLocalizedText();
+		txtName.text = PlayerPrefsManager.GetPlayerName(PlayerPrefsManager.PlayerIndex);
 
-		// Layer 1 is the main menu, disabled while a popup is open.
+		// Layer 1 is the main menu, disabled while a popup is open. What is the current player's
+		// stays off it when there is none.
 		CustomGUIComponent[] menu = { this, clouds, title, buttonContinue, buttonNewGame, buttonOptions, buttonCredits,
 			buttonQuit, welcomeBackBox, monsterSprite, txtWelcomeBack, txtName, buttonChange };
+		CustomGUIComponent[] player = { buttonContinue, welcomeBackBox, txtWelcomeBack, txtName, buttonChange };
+		bool hasPlayer = PlayerPrefsManager.PlayerExists(PlayerPrefsManager.PlayerIndex);
 		foreach (CustomGUIComponent c in menu)
-			GUIManager.Instance.Add(c, 1);
+			if (hasPlayer || System.Array.IndexOf(player, c) < 0)
+				GUIManager.Instance.Add(c, 1);
 
 		// One name button per save slot, stacked below the base one; the profile box draws them.
 		myButtonProfileTxt = profileBox.profileButtons;

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,7 @@ public class MenuTests : SceneTest
 			m.buttonChange = B("MENU_MAIN_CHANGE", 0, 500);
 			m.txtWelcomeBack = Make<TextLabel>("Welcome", t => t.text = "MENU_MAIN_WELCOME_BACK");
 			m.txtName = Make<TextLabel>("Name");
+			m.welcomeBackBox = Make<GUIAnimatedSprite>("WelcomeBox", w => { w.packedSpritesSheet = Image("welcome"); w.rect = new Rect(0, 600, 400, 100); });
 			m.buttonProfileTxtBase = B("Slot", 0, 0);
 			m.profileBox = Make<ProfileBox>("Profiles", p => {
 				p.rect = new Rect(600, -900, 800, 900);
@@ -96,11 +98,24 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void MenuButtonsLoadTheirScenesAndQuitAsksFirst()
 	{
-		Player(1, "Ann", 2);
+		// No player yet: nothing to continue and nobody to welcome.
 		PlayerPrefsManager.LoadFromPlayerPrefs(1);
+		Menu();
+		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { "New Game", "Options", "Credits", "Quit" }.Select(t => Drawn(t).Count));
+		Assert.Empty(Drawn("Continue"));
+		Assert.Empty(Drawn("Change"));
+		Assert.Empty(Drawn("Welcome back,"));
+		Assert.False(Shows("welcome"));
+		Press(myMenu.buttonNewGame);
+		Assert.Equal("EnterName", Application.loadedLevelName);
+
+		Player(1, "Ann", 2);
 		string[] scenes = { "LevelSelection2", "Options", "Credits" };
 		for (int i = 0; i < 3; i++) {
 			Menu();
+			Assert.Single(Drawn("Ann"));
+			Assert.Single(Drawn("Welcome back,"));
+			Assert.True(Shows("welcome"));
 			Press(new[] { myMenu.buttonContinue, myMenu.buttonOptions, myMenu.buttonCredits }[i]);
 			Assert.Equal(scenes[i], Application.loadedLevelName);
 		}
