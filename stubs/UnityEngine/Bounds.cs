@@ -36,7 +36,8 @@ namespace UnityEngine
 			return IntersectRay(ray, out distance);
 		}
 
-		// Slab method; a ray starting inside hits at distance 0.
+		// Slab method; a ray starting inside, or on a face going in, hits at distance 0; one starting
+		// on a face going out misses.
 		public bool IntersectRay(Ray ray, out float distance)
 		{
 			distance = 0f;
@@ -45,7 +46,7 @@ namespace UnityEngine
 			if (!Slab(o.x, d.x, lo.x, hi.x, ref near, ref far) || !Slab(o.y, d.y, lo.y, hi.y, ref near, ref far)
 				|| !Slab(o.z, d.z, lo.z, hi.z, ref near, ref far))
 				return false;
-			if (far < 0f)
+			if (far <= 0f)
 				return false;
 			distance = Mathf.Max(near, 0f);
 			return true;

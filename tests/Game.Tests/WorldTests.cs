@@ -234,10 +234,15 @@ public class WorldTests : SceneTest
 	{
 		Ground();
 		AudioClip hop = new AudioClip("hop");
-		BuildingFlyAnimator barn = At(Make<BuildingFlyAnimator>("Barn", b => { b.distance = 2; b.duration = 0.5f; b.sfxBuildingFly = new[] { hop, hop, hop, hop, hop }; b.sfxBuildingLand = new AudioClip("land"); b.gameObject.AddComponent<AudioSource>(); }), 0, 1);
+		// Its collider runs from its pivot, at its base, upwards.
+		BuildingFlyAnimator barn = Make<BuildingFlyAnimator>("Barn", b => {
+			b.distance = 2.5f; b.duration = 0.5f; b.sfxBuildingFly = new[] { hop, hop, hop, hop, hop }; b.sfxBuildingLand = new AudioClip("land");
+			b.gameObject.AddComponent<AudioSource>();
+			b.gameObject.AddComponent<Collider>().center = new Vector3(0, 0.5f, 0);
+		});
 		barn.SendMessage("FooUp");
 		Assert.True(StepUntil(() => !barn.isAnimating));
-		Assert.Equal(3, barn.transform.position.y);
+		Assert.Equal(2.5f, barn.transform.position.y);
 		barn.SendMessage("FooDown");
 		Assert.True(StepUntil(() => !barn.isAnimating));
 		Assert.Equal(0, barn.transform.position.y);
