@@ -121,8 +121,8 @@ public class AerialEnemy : MonoBehaviour {
             }
         } while (myEnemyPool[objectCtr].IsActive() && objectCtr != i);
 
-        // GUARANTEE
-        if ((objectCtr == i && maxDropped > 1) || (maxDropped == 1 && myEnemyPool[objectCtr].IsActive()))
+        // GUARANTEE: the search ends on the starting slot only when no other is free.
+        if (myEnemyPool[objectCtr].IsActive())
             return;
 
         // Drop

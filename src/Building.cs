@@ -111,6 +111,9 @@ public class Building : Target
 	
 	public override void ApplyDamage(int damage)
 	{
+		// Once converted, the building only waits to explode: further stomps do nothing.
+		if (!alive) return;
+		
 		base.ApplyDamage(damage);
 		
 		Squash();

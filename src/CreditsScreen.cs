@@ -232,7 +232,7 @@ public class CreditsScreen : CustomGUIComponent
 		fontStyle.padding.bottom = -5;
 		
 		GUILayout.BeginArea(rect);
-		GUILayout.BeginVertical(GUILayout.ExpandHeight(true), GUILayout.Width(rect.height), GUILayout.MinWidth(rect.height));
+		GUILayout.BeginVertical(GUILayout.ExpandHeight(true), GUILayout.Width(rect.width), GUILayout.MinWidth(rect.width));
 		GUILayout.BeginHorizontal(GUILayout.ExpandWidth(true), GUILayout.Width(rect.width), GUILayout.MinWidth(rect.width));
 		if(alignment == TextAlignment.Right || alignment == TextAlignment.Center)
 		{

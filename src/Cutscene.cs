@@ -203,11 +203,11 @@ public class Cutscene : CustomGUIComponent
 	
 	private void FitToScreen()
 	{
-		// The ratio is truncated to one decimal: 16 matches 16:9 and 16:10, 13 matches 4:3. Other
-		// ratios keep the current size; both branches use a 2:1 background.
+		// The ratio is truncated to one decimal: 17 matches 16:9, 16 matches 16:10, 13 matches 4:3.
+		// Other ratios keep the current size; both branches use a 2:1 background.
 		int screenRatio = (int) (GUIX.ScreenRatio * 10);
 		
-		if (screenRatio == 16)
+		if (screenRatio == 16 || screenRatio == 17)
 		{
 			_rect.width = GUIX.DefaultScreenWidth;
 			_rect.height = _rect.width * 0.5f;

@@ -252,7 +252,7 @@ public class Enemy : Target {
         Vector3 monsterPos  = Vector3.zero;
         float distanceSq    = Mathf.Infinity;
 
-        myTarget    = GetMonsterObject();
+        myTarget    = ignoreMonster ? null : GetMonsterObject();
         if (ignoreMonster == false && myTarget != null) {
             monsterPos      = myTarget.transform.position - this.transform.position;
             // Despite the name this is a plain distance, compared against plain distances below.

@@ -24,11 +24,11 @@ public class EnemySFX : MonoBehaviour {
     }
 
     void ApplyDamage(int  damage) {
-        if ( sfxHurt.Length == 0 )
-            return;
-
         // Health is read after damage is applied, so zero or less selects a kill sound.
         if ( hitPoints > 0.0f ) {
+            if ( sfxHurt.Length == 0 )
+                return;
+
             int sound   = Random.Range(0, sfxHurt.Length);
             if ( audio.volume > 0.0f )
                 audio.PlayOneShot(sfxHurt[sound]);

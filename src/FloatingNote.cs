@@ -29,7 +29,8 @@ public class FloatingNote : MonoBehaviour
 		// The sound is only played when the source is not muted, mirroring the other clickable
 		// props.
 		if (audio.volume > 0) {
-			audio.PlayOneShot(sfxPropExplode);
+			// The prop goes at the end of the frame: the sound plays on an object of its own.
+			AudioSource.PlayClipAtPoint(sfxPropExplode, transform.position, audio.volume);
 		}
 	}
 	

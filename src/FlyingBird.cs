@@ -39,7 +39,8 @@ public class FlyingBird : MonoBehaviour
 		Destroy (gameObject);
 		
 		if (audio.volume > 0) {
-			audio.PlayOneShot (sfxPropExplode);
+			// The prop goes at the end of the frame: the sound plays on an object of its own.
+			AudioSource.PlayClipAtPoint (sfxPropExplode, transform.position, audio.volume);
 		}
 	}
 

@@ -286,13 +286,13 @@ public class Friend : ControllableCharacter {
 	
 	/// <summary>
 	/// Leaving Follow or GetIntoPortal counts as lost unless it progressed toward the portal;
-	/// leaving Teleport counts as saved.
+	/// leaving Teleport counts as saved. Follow to Dying is announced once, on entering Dying.
 	/// </summary>
 	private void OnExitState() {
 		switch (myPrevState) {
 		case State.Idle: break;
 		case State.Follow:
-			if (myState != State.GetIntoPortal)
+			if (myState != State.GetIntoPortal && myState != State.Dying)
 				new FriendLostMessage(this);
 			break;
 		case State.GetIntoPortal:
@@ -332,8 +332,7 @@ public class Friend : ControllableCharacter {
 			SendMessage("DidEnterPortal", null, SendMessageOptions.DontRequireReceiver);
 			break;
 		case State.Dying:
-			// A Follow friend dying is also announced as lost, on top of the died message sent on
-			// leaving Dying.
+			// A Follow friend dying is announced as lost here, and as died on leaving Dying.
 			if (myPrevState == State.Follow)
 				new FriendLostMessage(this);
 			SendMessage("DidDie", null, SendMessageOptions.DontRequireReceiver);

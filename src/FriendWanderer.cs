@@ -61,8 +61,8 @@ public class FriendWanderer : Friend
 
 	private void StartWander(Vector3 direction, float delay)
 	{
-		// The direction is already in world space, so transforming it again rotates it twice.
-		Vector3 _wanderVector = transform.TransformDirection(direction);
+		// The direction is already in world space, taken from the transform's axes.
+		Vector3 _wanderVector = direction;
 		this.MoveTo(transform.position + _wanderVector);
 		myWanderTimer.delay = delay;
 	}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Globalization;
 using System.Collections;
 using UnityEngine;
 
@@ -39,7 +40,8 @@ public class MeshObjConverter
 		{
 			vt = item;
 			
-			sw.WriteLine("v " + vt.x + " " + vt.y + " " + vt.z);
+			// OBJ numbers take a decimal point whatever the machine's locale.
+			sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}", vt.x, vt.y, vt.z));
 		}
 
 		int[] triangles = mesh.triangles;
@@ -64,7 +66,8 @@ public class MeshObjConverter
 	/// <param name="filename">Filename.</param>
 	public static Mesh Obj2Mesh(string filename)
 	{
-		StreamReader sr = new StreamReader(filename);
+		// Disposed on leaving, so a line that fails to parse does not leave the file open.
+		using StreamReader sr = new StreamReader(filename);
 		
 		Mesh mesh = new Mesh();
 		
@@ -82,9 +85,9 @@ public class MeshObjConverter
 			if( temp[0] == "v")
 			{
 				
-				float x = float.Parse(temp[1]);
-				float y = float.Parse(temp[2]);
-				float z = float.Parse(temp[3]);
+				float x = float.Parse(temp[1], CultureInfo.InvariantCulture);
+				float y = float.Parse(temp[2], CultureInfo.InvariantCulture);
+				float z = float.Parse(temp[3], CultureInfo.InvariantCulture);
 				
 				Vector3 pos = new Vector3(x,y,z);
 				

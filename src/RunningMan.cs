@@ -18,7 +18,8 @@ public class RunningMan : MonoBehaviour
 		Destroy(gameObject);
 		
 		if (audio.volume > 0) {
-			audio.PlayOneShot(sfxPropExplode);
+			// The prop goes at the end of the frame: the sound plays on an object of its own.
+			AudioSource.PlayClipAtPoint(sfxPropExplode, transform.position, audio.volume);
 		}
 	}
 

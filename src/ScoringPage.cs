@@ -180,7 +180,7 @@ public class ScoringPage : CustomGUIComponent {
             // Compute the coordinates that the next icon should follow
             x += anim.rect.width - 25;
             // Move to the next animation row
-            if (i == maxCountInRow - 1)
+            if (i % maxCountInRow == maxCountInRow - 1)
             {
                 y += anim.rect.height - 30;
                 x = savedIconPrefab.rect.x - 25;

@@ -14,15 +14,13 @@ public class StormTheHouse : MonoBehaviour
 	
 	private float myLastClickTime;
 	
-	void Awake()
+	void OnEnable()
 	{
 		Messenger.Listen(typeof(GameStartMessage), OnGameStart);
 	}
 	
 	void OnDisable()
 	{
-		// The listener is removed on disable but added only in Awake, so a re-enabled house stops
-		// receiving the start message.
 		Messenger.Remove(typeof(GameStartMessage), OnGameStart);
 	}
 	

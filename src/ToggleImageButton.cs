@@ -68,7 +68,7 @@ public class ToggleImageButton : ImageButton {
 			new ButtonClickedMessage(this);
 		}
 		
-		if (! _clicked && _hovered) {			
+		if (! _clicked && _hovered && hoverImage) {			
 			GUI.DrawTexture(r, hoverImage);
 		}
 		

@@ -65,10 +65,15 @@ public static class Messenger {
 		// A type with no listeners is published to nobody.
 		if ( messagesAndListeners.ContainsKey( messageType ) ) {
 			int beginCount = messagesAndListeners[messageType].Count;
-			// Count is re-read each pass, so listeners added during dispatch also run. Removals
-			// shift later entries down, and the log below reports when the list size changed.
+			// Count is re-read each pass, so listeners added during dispatch also run. A removal
+			// shifts later entries down, so the index steps back to reach the next one; the log
+			// below reports when the list size changed.
 			for (int i = 0; i < messagesAndListeners[messageType].Count; i++) {
-				messagesAndListeners[messageType][i](message);
+				ReceiveMessageDelegate listener = messagesAndListeners[messageType][i];
+				listener(message);
+				if (i >= messagesAndListeners[messageType].Count || messagesAndListeners[messageType][i] != listener) {
+					i--;
+				}
 			}
 			
 			int afterCount = messagesAndListeners[messageType].Count;

@@ -14,6 +14,9 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
+		// Seconds; nothing is decoded, so whoever makes the clip sets it.
+		public float length;
+
 		public AudioClip(string name)
 		{
 			this.name = name;
@@ -50,6 +53,17 @@ namespace UnityEngine
 		{
 			if (clip != null)
 				Record(clip, volume * volumeScale);
+		}
+
+		// On an object of its own at the position, which lasts as long as the clip.
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			GameObject go = new GameObject("One shot audio");
+			go.transform.position = position;
+			AudioSource source = go.AddComponent<AudioSource>();
+			source.volume = volume;
+			source.PlayOneShot(clip);
+			Destroy(go, clip.length);
 		}
 
 		// A disabled source, or one on an object that is not live, plays nothing, as in Unity.

@@ -124,6 +124,16 @@ public class EnemyTests : SceneTest
 		Assert.Equal(100, myMonster.hitPoints);
 	}
 
+	[Fact]
+	public void EnemyThatIgnoresTheMonsterLeavesItBe()
+	{
+		World(1);
+		Pool(new Enemy[] { Melee() }, 1);
+		Spawn(0).ignoreMonster = true;
+		Step(100);
+		Assert.Equal(100, myMonster.hitPoints);
+	}
+
 	static PatrolEnemy Patrol()
 	{
 		return Foe<PatrolEnemy>(Enemy.Type.Town_Oxcart, p => {

@@ -82,6 +82,14 @@ public class FriendTests : SceneTest
 		Messenger.Remove(typeof(GameClearMessage), listener);
 		new GameClearMessage();
 		Assert.Equal(1, heard);
+		// A listener that leaves while it hears does not make the next one miss the message.
+		Messenger.ReceiveMessageDelegate leaver = null;
+		leaver = m => Messenger.Remove(typeof(GameClearMessage), leaver);
+		Messenger.Listen(typeof(GameClearMessage), leaver);
+		Messenger.Listen(typeof(GameClearMessage), listener);
+		new GameClearMessage();
+		Assert.Equal(2, heard);
+		Messenger.Remove(typeof(GameClearMessage), listener);
 		Assert.Throws<System.Exception>(() => Messenger.Listen(typeof(Message), listener));
 		Assert.Throws<System.Exception>(() => Messenger.Listen(typeof(Friend), listener));
 	}
@@ -166,6 +174,20 @@ public class FriendTests : SceneTest
 		Step(60);
 		Assert.Equal(2, died.Count);
 		Assert.False(second.gameObject.active);
+	}
+
+	[Fact]
+	public void FollowingFriendThatDiesIsLostOnce()
+	{
+		World();
+		Pool(new Friend[] { Pal<Friend>(Friend.Type.Cat) }, 1);
+		List<FriendLostMessage> lost = Heard<FriendLostMessage>();
+		Friend friend = Spawn(16);
+		Assert.True(StepUntil(() => friend.state == Friend.State.Follow));
+		friend.ApplyDamage(10);
+		Step(60);
+		Assert.False(friend.gameObject.active);
+		Assert.Single(lost);
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -87,6 +88,7 @@ public class PropTests : SceneTest
 		Cam();
 		GameObject smoke = Host.Prefab("Smoke");
 		AudioClip pop = new AudioClip("pop");
+		pop.length = 1;
 		Component[] props =
 		{
 			Prop<FloatingNote>(-6, n => { n.smokePrefab = smoke; n.sfxPropExplode = pop; }),
@@ -99,6 +101,8 @@ public class PropTests : SceneTest
 		Assert.All(props, prop => Assert.True(prop == null));
 		Assert.Equal(4, Count("Smoke(Clone)"));
 		Assert.Equal(3, Played("pop"));
+		// The burst is heard to its end, from an object that outlives the prop.
+		Assert.All(Host.Played.FindAll(p => p.clip == "pop"), p => Assert.True(p.source));
 		Assert.Equal(1, Count("Flying Cow(Clone)"));
 	}
 
@@ -191,13 +195,18 @@ public class PropTests : SceneTest
 	[Fact]
 	public void ObjConverterWritesAMeshAndReadsItBack()
 	{
+		// A decimal-comma locale: the file still takes decimal points.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		string file = Path.Combine(Path.GetTempPath(), "mesh-" + System.Guid.NewGuid() + ".obj");
 		Mesh mesh = new Mesh();
 		mesh.vertices = new[] { new Vector3(0, 0, 0), new Vector3(1.5f, 0, 0), new Vector3(1.5f, 0.25f, -2) };
 		mesh.triangles = new[] { 0, 1, 2 };
 		MeshObjConverter.Mesh2Obj(mesh, file);
+		Assert.Contains("v 1.5 0.25 -2", File.ReadAllText(file));
 		Mesh back = MeshObjConverter.Obj2Mesh(file);
 		File.Delete(file);
+		CultureInfo.CurrentCulture = culture;
 		Assert.Equal(mesh.vertices, back.vertices);
 		Assert.Equal(mesh.triangles, back.triangles);
 		Assert.Equal(3, back.uv.Length);

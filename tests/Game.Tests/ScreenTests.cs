@@ -54,6 +54,9 @@ public class ScreenTests : SceneTest
 		for (int e = 0; saved && e < 3; e++)
 			for (int l = 0; l < 4 && (e < 2 || l < 3); l++)
 				PlayerPrefs.SetFloat("Player1_Completion_" + e + "_" + l, 100f);
+		// A 16:9 screen as high as the default one: the 2:1 background fits the default width, and
+		// the GUI is drawn GUIX.ScreenStartX further right.
+		Screen.SetResolution(2134, 1200, true);
 		Gui();
 		English();
 		Cam();
@@ -65,14 +68,15 @@ public class ScreenTests : SceneTest
 			c.buttonSkip = B("Skip", 0, 0);
 		});
 		Step(101);
+		Assert.Equal(1920, cutscene.rect.width);
 		Assert.True(Shows(background));
 		SpeechBubble shown = (SpeechBubble)Object.FindObjectOfType(typeof(SpeechBubble));
 		Assert.Equal(T(story).Substring(0, 1), shown.text);
 		Assert.Equal("Skip", cutscene.buttonSkip.text);
-		Press(cutscene.buttonSkip);
+		Press(cutscene.buttonSkip, GUIX.ScreenStartX);
 		Assert.True(StepUntil(() => cutscene.buttonSkip.text == "Continue", 1500));
 		Assert.Equal(T(story), shown.text);
-		Press(cutscene.buttonSkip);
+		Press(cutscene.buttonSkip, GUIX.ScreenStartX);
 		Assert.True(StepUntil(() => Host.Drawn.Exists(d => d.texture == "fade" && d.color.a == 1f), 60));
 		Assert.NotEqual(next, Application.loadedLevelName);
 		Assert.True(StepUntil(() => Application.loadedLevelName == next, 40));
@@ -235,14 +239,14 @@ public class ScreenTests : SceneTest
 		Assert.Equal("Resume", tray.iconPause.tooltipText);
 	}
 
-	static ScoringPage Scoring(int saved, int dead)
+	static ScoringPage Scoring(int saved, int dead, int friends = 4)
 	{
 		Gui();
 		English();
 		Make<MainGame>("Game");
 		Make<FriendManager>("Friends", m => {
 			m.friendPrefabs = new[] { Prefab<Friend>("Cat", f => { f.gameObject.AddComponent<Platformer3DController>(); f.wayPointPrefab = Host.Prefab("Way").transform; }) };
-			m.numberOfFriends = new[] { 4 };
+			m.numberOfFriends = new[] { friends };
 		});
 		FriendsSavedCounter counter = Make<FriendsSavedCounter>("Counter", c => {
 			c.friendTrappedImage = c.friendExtraImage = Image("f");
@@ -279,13 +283,15 @@ public class ScreenTests : SceneTest
 	public void ScoringShowsGradeFriendsAndButtonsOnClear()
 	{
 		Player(2, 1);
-		ScoringPage page = Scoring(3, 1);
+		ScoringPage page = Scoring(9, 1, 12);
 		new GameClearMessage();
 		Assert.True(StepUntil(() => Drawn("Next").Count > 0, 400));
 		Assert.True(Shows("menu_scoring_bg_win"));
 		Assert.True(Shows("menu_scoring_grade_b"));
 		Assert.Contains(page.commentText.text, Comments("b"));
-		Assert.Equal(new[] { 4, 3, 1 }, new[] { "miss", "saved", "rip" }.Select(n => Host.Drawn.Count(d => d.texture == n)));
+		Assert.Equal(new[] { 12, 9, 1 }, new[] { "miss", "saved", "rip" }.Select(n => Host.Drawn.Count(d => d.texture == n)));
+		// Four friends to a row.
+		Assert.All(Host.Drawn.Where(d => d.texture == "miss").GroupBy(d => d.rect.y), row => Assert.Equal(4, row.Count()));
 		Assert.Single(Drawn("Friends saved"));
 		Assert.Single(Drawn("Replay"));
 		Assert.Empty(Drawn("Retry"));

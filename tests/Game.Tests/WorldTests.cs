@@ -188,10 +188,13 @@ public class WorldTests : SceneTest
 		Assert.True(GameObject.Find("Smoke(Clone)"));
 		house.SendMessage("ApplyDamage", 1);
 		Assert.Equal(1, Played("final"));
-		Step(20);
+		Step(5);
+		// A stomp while it waits to explode converts it no second time.
+		house.SendMessage("ApplyDamage", 1);
+		Step(15);
 		Assert.Empty(converted);
 		Assert.True(StepUntil(() => house == null, 50));
-		Assert.Same(house, converted[0].obj);
+		Assert.Same(house, Assert.Single(converted).obj);
 		Assert.Equal(2, dropped.Count);
 		Assert.Equal(2, Live<Token>());
 		Assert.True(GameObject.Find("Explosion(Clone)"));
