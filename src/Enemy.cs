@@ -253,7 +253,7 @@ public class Enemy : Target {
         float distanceSq    = Mathf.Infinity;
 
         myTarget    = ignoreMonster ? null : GetMonsterObject();
-        if (ignoreMonster == false && myTarget != null) {
+        if (myTarget != null) {
             monsterPos      = myTarget.transform.position - this.transform.position;
             // Despite the name this is a plain distance, compared against plain distances below.
             distanceSq      = monsterPos.magnitude;

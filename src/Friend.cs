@@ -286,13 +286,13 @@ public class Friend : ControllableCharacter {
 	
 	/// <summary>
 	/// Leaving Follow or GetIntoPortal counts as lost unless it progressed toward the portal;
-	/// leaving Teleport counts as saved. Follow to Dying is announced once, on entering Dying.
+	/// leaving Teleport counts as saved.
 	/// </summary>
 	private void OnExitState() {
 		switch (myPrevState) {
 		case State.Idle: break;
 		case State.Follow:
-			if (myState != State.GetIntoPortal && myState != State.Dying)
+			if (myState != State.GetIntoPortal)
 				new FriendLostMessage(this);
 			break;
 		case State.GetIntoPortal:
@@ -332,9 +332,6 @@ public class Friend : ControllableCharacter {
 			SendMessage("DidEnterPortal", null, SendMessageOptions.DontRequireReceiver);
 			break;
 		case State.Dying:
-			// A Follow friend dying is announced as lost here, and as died on leaving Dying.
-			if (myPrevState == State.Follow)
-				new FriendLostMessage(this);
 			SendMessage("DidDie", null, SendMessageOptions.DontRequireReceiver);
 			break;
 		case State.Inactive:

@@ -68,10 +68,11 @@ public static class Messenger {
 			// Count is re-read each pass, so listeners added during dispatch also run. A removal
 			// shifts later entries down, so the index steps back to reach the next one; the log
 			// below reports when the list size changed.
-			for (int i = 0; i < messagesAndListeners[messageType].Count; i++) {
-				ReceiveMessageDelegate listener = messagesAndListeners[messageType][i];
+			List<ReceiveMessageDelegate> listeners = messagesAndListeners[messageType];
+			for (int i = 0; i < listeners.Count; i++) {
+				ReceiveMessageDelegate listener = listeners[i];
 				listener(message);
-				if (i >= messagesAndListeners[messageType].Count || messagesAndListeners[messageType][i] != listener) {
+				if (i >= listeners.Count || listeners[i] != listener) {
 					i--;
 				}
 			}
